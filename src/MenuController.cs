@@ -70,7 +70,7 @@ public class MenuController : MonoBehaviour {
         // Cleared first so that reopening the panel doesn't stack purchase handlers from earlier
         // selections.
         AcceptBuyTalent.onClick.RemoveAllListeners();
-        // A stat of n means levels 0 to n-2 are owned, so a stat of 1 owns none.
+        // A stat of n means levels 0 to n-1 are owned, so a stat of 0 owns none.
         if (SystemTalents.Instance.getStats(StaticData.NameTalents[numTalent]) - 1>= numLevelTalent)
         {
             BuyTalentPanelTexts[0].text = string.Empty;

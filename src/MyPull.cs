@@ -39,6 +39,7 @@ public class MyPull : MonoBehaviour {
     public void AddToPull(GameObject unit) {
         unit.transform.parent = thisTransform;
         pull.Add(hashName, unit);
+        pull.GetItemNoActive(hashName); // the new node is in use: mark it taken
     }
 
 }

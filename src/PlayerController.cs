@@ -77,6 +77,7 @@ public class PlayerController : MonoBehaviour
                 ReloadImage.fillAmount = 1f;
                 ReloadImage.color = colorGreen;
                 // Started by name so that StopCoroutine with the same string can stop it.
+                StopCoroutine("ReloadAmmo");
                 StartCoroutine("ReloadAmmo");
                 MyTank.Init(healthTank);             
             }
