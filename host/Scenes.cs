@@ -340,20 +340,21 @@ public static class Scenes
 		for (int i = 0; i < 6; i++) (ui.GameImageCountBullets[i] = Picture("Ammo" + (i + 1), hud.transform)).sprite = ui.GameSpritesCountBullets[1];
 
 		Transform o = overlay.transform;
-		ui.GameLabels = new[] { Label("Title", o), Label("X2Offer", o), Label("ContinueOffer", o) };
+		Text title = Label("Title", o);
 		GameObject pausePanel = Panel("PausePanel", o);
 		Press("Resume", pausePanel.transform, gc.PauseGame);
-		Press("PauseRestart", pausePanel.transform, gc.RestartLevel);
+		Press("PauseRestart", pausePanel.transform, gc.PauseGame, gc.RestartLevel);
 		Press("PauseMenu", pausePanel.transform, gc.GoBackMenu);
 		Press("Banner", pausePanel.transform, gc.FullBanner);
 		GameObject end = Panel("EndPanel", o, false);
 		gc.EndGamePanel = end;
+		ui.GameLabels = new[] { title, Label("X2Offer", end.transform), Label("ContinueOffer", end.transform) };
 		ui.GamePanels = new[] { pausePanel, end };
 		gc.EndGameMoney = Label("Coins", end.transform);
 		gc.EndGameKill = Label("Kills", end.transform);
 		gc.EndGameLabel = end.transform;
 		Press("EndMenu", end.transform, gc.GoBackMenu);
-		Press("Restart", end.transform, gc.RestartLevel);
+		Press("Restart", end.transform, ui.UnPauseGame, () => pause.gameObject.SetActive(true), gc.RestartLevel);
 		GameObject both = Panel("VideoAndBanner", end.transform, false), video = Panel("VideoOnly", end.transform, false);
 		Press("Video", both.transform, gc.WatchVideoReward);
 		Press("EndBanner", both.transform, gc.FullBanner);

@@ -122,6 +122,18 @@ public class AdditionToTank : MonoBehaviour
         AudioController.Instance.MuteAllAudio += Mute;
     }
     
+    /// <summary>
+    /// A tank that leaves with its scene gives its wreck effect and health bar back to their pools.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (FD != null)
+        {
+            BattleController.Instance.DestroyTankPull.ReturnInPull(FD.gameObject);
+            BattleController.Instance.SliderHPPull.ReturnInPull(SFU.gameObject);
+        }
+    }
+
     public void ShootBullet()
     {
         

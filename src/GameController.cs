@@ -282,7 +282,8 @@ public class GameController : MonoBehaviour {
 	public void RestartLevel()
 	{
 		InitParams();
-		MenuController.Instance.StartLevel(Level);
+		if (Level % 4 == 3) MenuController.Instance.StartLevel(Level);
+		else MenuController.Instance.StartLowLevel(Level);
 	}
 
 	void Awake()

@@ -29,16 +29,8 @@ public class SliderForUnit : MonoBehaviour
         slider = GetComponent<Slider>();
     }
 
-    /// <summary>
-    /// A bar whose tank was destroyed with its scene goes back to the pool.
-    /// </summary>
     void LateUpdate()
     {
-        if (Target == null)
-        {
-            BattleController.Instance.SliderHPPull.ReturnInPull(gameObject);
-            return;
-        }
         transform.position = Target.position + Offset;
     }
 }
