@@ -27,7 +27,7 @@ public static class Scenes
 		Resources.Register("Prefabs/Objects/TankAI", AITank());
 		Resources.Register("Prefabs/Bullets/Bullet", new GameObject("Bullet"));
 		Resources.Register("Prefabs/Explosions/WFX_ExplosiveSmokeGround Big", Effect("ExplosionTank"));
-		Resources.Register("Prefabs/Explosions/WFX_Explosion Simple", Effect("BulletExplosion"));
+		Resources.Register("Prefabs/Explosions/WFX_Explosion Simple", new GameObject("BulletExplosion"));
 		Engine.CreatingAssets = false;
 		for (int i = 0; i < 7; i++) Resources.Register("Models/Textures/t" + i, new Texture("t" + i));
 		Application.LoadLevel(0);
@@ -117,7 +117,9 @@ public static class Scenes
 	static GameObject AITank()
 	{
 		GameObject root = new GameObject("TankAI");
-		Add<BoxCollider>(root).size = new Vector3(3, 3, 4);
+		BoxCollider hull = Add<BoxCollider>(root);
+		hull.size = new Vector3(3, 3, 4);
+		hull.center = new Vector3(0, 1.5f, 0);
 		Tank tank = Add<Tank>(root);
 		tank.ATT = TankModel(root);
 		NavMeshAgent agent = Add<NavMeshAgent>(root);
@@ -299,6 +301,7 @@ public static class Scenes
 		pc.MyTank.ATT = TankModel(tankGo);
 		pc.CharCtrl = Add<CharacterController>(tankGo);
 		pc.CharCtrl.radius = 2;
+		pc.CharCtrl.center = new Vector3(0, 1.5f, 0);
 		pc.Freak2 = Add<DemoRpgCharaCS>(tankGo);
 		battle.MaterialsForTanks = new Material[StaticData.CountTeams + 1];
 		for (int i = 0; i < battle.MaterialsForTanks.Length; i++) battle.MaterialsForTanks[i] = new Material("Tank" + i);
@@ -396,7 +399,9 @@ public static class Scenes
 			{
 				GameObject b = Go("Base" + t, null, true, 0, 0, side * 90);
 				b.tag = StaticData.TagTeamBase + t;
-				Add<BoxCollider>(b).size = new Vector3(12, 6, 12);
+				BoxCollider wall = Add<BoxCollider>(b);
+				wall.size = new Vector3(12, 6, 12);
+				wall.center = new Vector3(0, 3, 0);
 				ai.Bases[t] = b.transform;
 			}
 			ai.RespawnPoints[t] = Go("Respawn" + t, null, true, 0, 0, side * 70).transform;
