@@ -75,7 +75,7 @@ public static class Program
 	{
 		StringBuilder s = new StringBuilder();
 		s.AppendLine("scene " + Application.loadedLevelName + ", time scale " + Time.timeScale);
-		s.AppendLine("panels: " + string.Join(", ", Scenes.Panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
+		s.AppendLine("panels: " + string.Join(", ", Scenes.Panels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name)));
 		s.AppendLine("buttons: " + string.Join(", ", Shown<Button>().Select(b => b.name + Look(b.image))));
 		s.AppendLine("texts: " + string.Join(", ", Shown<Text>().Where(t => t.text != "").Select(t => t.name + " \"" + t.text.Replace("\n", " ") + "\"" + Look(t))));
 		s.AppendLine("pictures: " + string.Join(", ", Shown<Image>().Where(i => i.GetComponent<Button>() == null).Select(i => i.name + Look(i))));
