@@ -352,4 +352,18 @@ public class BattleTests
 		Assert.True(Play.Get<UnityEngine.UI.Button>("Level2").enabled);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void RestartsGiveWrecksAndHealthBarsBackToTheirPools()
+	{
+		BaseLevel();
+		for (int i = 0; i < 4; i++)
+		{
+			Play.Click("Pause");
+			Play.Click("PauseRestart");
+			Engine.Frame();
+		}
+		Assert.Equal(7, AITanks().Length);
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -82,13 +82,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() where T : class { return components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => c as T).ToArray(); }
 
 		public void SendMessage(string methodName) { foreach (Component c in components.ToArray()) Engine.Send(c, methodName); }
-
-		public T GetComponentInChildren<T>() where T : class
-		{
-			T t = GetComponent<T>();
-			for (int i = 0; t == null && i < transform.childCount; i++) t = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-			return t;
-		}
 	}
 
 	public class Component : Object
@@ -98,7 +91,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		internal virtual bool IsEnabled { get { return true; } }
 	}
 
@@ -138,13 +130,11 @@ namespace UnityEngine
 		}
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, null, routine); }
 		public void StopCoroutine(string methodName) { Engine.StopRoutines(this, methodName); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { Engine.StopRoutines(this, null); }
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.name == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.name == methodName); }
 	}
 
 	public class Transform : Component
@@ -162,7 +152,6 @@ namespace UnityEngine
 		public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 wp = position;
@@ -186,8 +175,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return Unscale(Quaternion.Inverse(rotation) * (p - position)); }
@@ -196,7 +183,6 @@ namespace UnityEngine
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform Find(string n) { return children.Find(c => c.name == n); }
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
