@@ -14,7 +14,11 @@ public static class Program
 	{
 		Scenes.Boot();
 		string line;
-		while (!Engine.Quit && (line = Console.ReadLine()) != null) Run(line);
+		while (!Engine.Quit && (line = Console.ReadLine()) != null)
+		{
+			try { Run(line); }
+			catch (Exception e) { Console.WriteLine(e.GetType().Name + ": " + e.Message); }
+		}
 	}
 
 	public static void Run(string line)

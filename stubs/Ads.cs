@@ -8,9 +8,10 @@ public static class UserAdvertise
 
 	public static void Init() { inited = true; Console.WriteLine("[ads] init: no ad network here"); }
 
-	public static bool IsShowFullScreenAd() { return false; }
-	public static bool IsShowRewardedVideo() { return false; }
-	public static bool IsShowVideo() { return false; }
+	static bool NotLoaded(string what) { Console.WriteLine("[ads] " + what + " loaded? no"); return false; }
+	public static bool IsShowFullScreenAd() { return NotLoaded("full-screen ad"); }
+	public static bool IsShowRewardedVideo() { return NotLoaded("rewarded video"); }
+	public static bool IsShowVideo() { return NotLoaded("video"); }
 
 	public static void ShowFullScreenAd() { Console.WriteLine("[ads] full-screen ad: none loaded"); }
 	public static void ShowRewardedVideo() { Console.WriteLine("[ads] rewarded video: none loaded"); }

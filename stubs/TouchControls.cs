@@ -2,7 +2,6 @@
 // character script DemoRpgCharaCS), written from the game's calls. A touch held inside the
 // bottom-left stick zone tilts the stick; DemoRpgCharaCS turns and drives the tank by it.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 public class TouchStick
@@ -61,19 +60,14 @@ public class DemoRpgCharaCS : MonoBehaviour
 	/// <summary>The camera rig, told "MoveCam" after each move.</summary>
 	public GameObject CameraRig;
 
+	/// <summary>The speed the tank carries, wired by the scene.</summary>
+	public Func<float> Speed;
+
 	CharacterController cc;
-	Func<float> speed;
 
 	void Start()
 	{
 		cc = GetComponent<CharacterController>();
-		// The speed the tank carries: the "Speed" member of a script beside this one.
-		foreach (Component c in gameObject.GetComponents<Component>())
-		{
-			MemberInfo m = (MemberInfo)c.GetType().GetProperty("Speed") ?? c.GetType().GetField("Speed");
-			if (m is PropertyInfo) { Component o = c; speed = () => Convert.ToSingle(((PropertyInfo)m).GetValue(o)); break; }
-			if (m is FieldInfo) { Component o = c; speed = () => Convert.ToSingle(((FieldInfo)m).GetValue(o)); break; }
-		}
 	}
 
 	void Update()
@@ -82,7 +76,7 @@ public class DemoRpgCharaCS : MonoBehaviour
 		if (s == null || !s.Pressed || s.Tilt.x * s.Tilt.x + s.Tilt.y * s.Tilt.y < deadZone * deadZone) return;
 		angle = Mathf.Atan2(s.Tilt.x, s.Tilt.y) * Mathf.Rad2Deg;
 		transform.rotation = Quaternion.Euler(0, angle, 0);
-		cc.Move(transform.forward * (speed == null ? 0 : speed()) * Time.deltaTime);
+		cc.Move(transform.forward * Speed() * Time.deltaTime);
 		if (CameraRig != null) CameraRig.SendMessage("MoveCam");
 	}
 }

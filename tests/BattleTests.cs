@@ -162,12 +162,22 @@ public class BattleTests
 	{
 		ShootOut();
 		Engine.Run(1f);
+		foreach (Tank t in AITanks()) { t.GetComponent<AIForTank>().StopAll(t); t.thisPosition = new Vector3(0, 0, 200); }
+		Engine.Frame();
 		ZonesController zc = ZonesController.Instance;
-		int inZones = 0;
-		foreach (Tank t in AITanks())
-			if (zc.ListZones.Any(z => z.GetComponent<Collider>().bounds.Intersects(t.GetComponent<Collider>().bounds))) inZones++;
-		int counted = Enumerable.Range(0, 4).Sum(z => zc.GetCountTanksOfZone(z, 0) + zc.GetCountTanksOfZone(z, 1));
-		Assert.True(counted >= inZones && inZones > 0);
+		System.Func<int, int, int> count = zc.GetCountTanksOfZone;
+		Assert.Equal(0, Enumerable.Range(0, 4).Sum(z => count(z, 0) + count(z, 1)));
+		Tank enemy = Team(1)[0];
+		enemy.thisPosition = zc.ListZones[3].ThisPosition;
+		Engine.Frame();
+		Assert.Equal(1, count(3, 1));
+		Assert.Equal(0, count(3, 0));
+		enemy.thisPosition = zc.ListZones[2].ThisPosition;
+		Engine.Frame();
+		Assert.Equal(0, count(3, 1));
+		Assert.Equal(1, count(2, 1));
+		enemy.Damage(100, false);
+		Assert.Equal(0, count(2, 1));
 	}
 
 	[Fact]
@@ -177,6 +187,8 @@ public class BattleTests
 		Tank enemy = Team(1)[0];
 		foreach (Tank t in AITanks()) { t.GetComponent<AIForTank>().StopAll(t); t.thisPosition = new Vector3(0, 0, 200); }
 		enemy.thisPosition = Player.thisPosition + new Vector3(15, 0, 0);
+		Engine.Frame();
+		Assert.Equal(enemy.thisPosition + new Vector3(0, 5, 0), enemy.ATT.SFU.transform.position);
 		TapGround(enemy.thisPosition);
 		Engine.Run(1f);
 		Assert.Equal(0, BulletsInFlight());
@@ -187,20 +199,22 @@ public class BattleTests
 		Assert.Equal(1, Shown(BattleController.Instance.ExplosionTank));
 		Engine.Run(3f);
 		Assert.Equal(0, Shown(BattleController.Instance.DestroyTankPull));
+		Assert.Equal(0, Shown(BattleController.Instance.ExplosionTank));
 	}
 
 	[Fact]
 	public void BaseLevelTanksRespawnAtTheirBase()
 	{
 		BaseLevel();
-		Engine.Run(4f);
-		Tank enemy = Team(1)[0];
+		Engine.Run(1f);
+		Tank enemy = AITanks().First(t => t.Team == 1);
 		enemy.Damage(100, true);
 		Player.Damage(100, false);
 		Assert.False(Player.gameObject.activeSelf);
 		Engine.Run(3.1f);
 		Assert.True(enemy.gameObject.activeSelf && enemy.GetGameStateRespawn);
-		Assert.True(Player.gameObject.activeSelf && Player.IsRespawnPlayer);
+		Assert.True(Player.gameObject.activeSelf && Player.IsRespawnPlayer && Player.ATT.Body.gameObject.activeSelf);
+		Assert.DoesNotContain(Player, Team(0));
 		Assert.True(Vector3.Distance(enemy.thisPosition, AIController.Instance.Bases[1].position) < 20);
 	}
 
@@ -272,8 +286,12 @@ public class BattleTests
 	{
 		ShootOut();
 		Play.Click("Pause");
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
 		Play.Click("Banner");
-		Assert.Empty(Engine.Errors);
+		System.Console.SetOut(console);
+		Assert.Contains("[ads] full-screen ad loaded? no", output.ToString());
 	}
 
 	[Fact]
@@ -294,7 +312,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ShootOutEndsWhenAllEnemiesOrThePlayerAreLost()
+	public void ShootOutIsWonWhenAllEnemiesAreLost()
 	{
 		ShootOut();
 		foreach (Tank t in Team(1).ToArray()) t.Damage(100, true);
@@ -302,11 +320,6 @@ public class BattleTests
 		int coins = int.Parse(Play.Text("Coins"));
 		Assert.InRange(coins, 30 + 3, 50 + 6);
 		Assert.Equal("3", Play.Text("Kills"));
-
-		ShootOut();
-		Player.Damage(100, false);
-		Assert.Equal("Defeat...", Play.Text("Title"));
-		Assert.True(Play.Shown("ContinueOffer") && Play.Shown("Video"));
 	}
 
 	[Fact]
@@ -322,6 +335,8 @@ public class BattleTests
 
 		ShootOut();
 		Player.Damage(100, false);
+		Assert.Equal("Defeat...", Play.Text("Title"));
+		Assert.True(Play.Shown("ContinueOffer"));
 		Play.Click("Video");
 		Assert.True(Player.gameObject.activeSelf && Player.GetGameStateReady);
 		Assert.Contains(Player, Team(0));
@@ -341,6 +356,9 @@ public class BattleTests
 		Assert.Equal(3, Team(1).Count);
 		Assert.True(Play.Shown("Hud") && Play.Shown("Pause") && !Play.Shown("EndPanel"));
 		Assert.Equal(1, Time.timeScale);
+		for (int i = 0; i < 3; i++) TapGround(Player.thisPosition + new Vector3(20, 0, 0));
+		Engine.Run(1.1f);
+		Assert.Equal(1, PC.curCountBullet);
 		foreach (Tank t in Team(1).ToArray()) t.Damage(100, true);
 		int coins = int.Parse(Play.Text("Coins"));
 		Play.Click("EndMenu");

@@ -14,6 +14,7 @@ static class Play
 	/// <summary>A first run, or a run on the given saved prefs lines ("key\ti|f|s\tvalue").</summary>
 	public static void Start(params string[] savedPrefs)
 	{
+		if (Prefs != null) File.Delete(Prefs);
 		Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + System.Guid.NewGuid() + ".txt");
 		if (savedPrefs.Length > 0) File.WriteAllLines(Prefs, new[] { "VersionGame\ts\t110" }.Concat(savedPrefs));
 		PlayerPrefs.Path = Prefs;

@@ -14,8 +14,8 @@ namespace UnityEngine
 
 		public static bool operator ==(Object a, Object b)
 		{
-			bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
-			if (an || bn) return an && bn;
+			if (a is null) return b is null || b.destroyed;
+			if (b is null) return a.destroyed;
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
@@ -148,7 +148,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }

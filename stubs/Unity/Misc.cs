@@ -37,7 +37,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteAll() { Values.Clear(); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
@@ -106,8 +105,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		[NonSerialized] public bool stopped;
-		public void Stop() { stopped = true; }
+		public void Stop() { }
 	}
 
 	/// <summary>A perspective camera looking along its transform's forward.</summary>

@@ -99,7 +99,7 @@ namespace UnityEngine
 
 	public class CharacterController : CapsuleCollider
 	{
-		public void Move(Vector3 motion) { if (enabled) transform.position += motion; }
+		public void Move(Vector3 motion) { if (enabled && gameObject.activeInHierarchy) transform.position += motion; }
 	}
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
@@ -186,8 +186,8 @@ namespace UnityEngine
 
 		static void Tell(KeyValuePair<Collider, Collider> p, string message)
 		{
-			foreach (Component c in p.Key.gameObject.components.ToArray()) if (c.IsEnabled) Engine.Send(c, message, p.Value);
-			foreach (Component c in p.Value.gameObject.components.ToArray()) if (c.IsEnabled) Engine.Send(c, message, p.Key);
+			foreach (Component c in p.Key.gameObject.components.ToArray()) Engine.Send(c, message, p.Value);
+			foreach (Component c in p.Value.gameObject.components.ToArray()) Engine.Send(c, message, p.Key);
 		}
 	}
 

@@ -35,7 +35,6 @@ namespace UnityEngine.UI
 			public void AddListener(Action call) { listeners.Add(call); }
 			public void RemoveAllListeners() { listeners.Clear(); }
 			public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
-			public int Count { get { return listeners.Count; } }
 		}
 
 		[NonSerialized] public ButtonClickedEvent onClick = new ButtonClickedEvent();
