@@ -304,6 +304,7 @@ public static class Scenes
 		pc.CharCtrl.center = new Vector3(0, 1.5f, 0);
 		pc.Freak2 = Add<DemoRpgCharaCS>(tankGo);
 		pc.Freak2.Speed = () => pc.MyTank.Speed;
+		Add<ForAL>(Go("Listener", parent)).Target = tankGo.transform;
 		battle.MaterialsForTanks = new Material[StaticData.CountTeams + 1];
 		for (int i = 0; i < battle.MaterialsForTanks.Length; i++) battle.MaterialsForTanks[i] = new Material("Tank" + i);
 

@@ -86,6 +86,8 @@ public class BattleTests
 		Vector3 cam = PC.MainCam.transform.position;
 		Assert.Equal(Player.thisPosition.x, cam.x, 1);
 		Assert.Equal(Player.thisPosition.z - 77.06f, cam.z, 1);
+		Engine.Run(2 * Time.fixedDeltaTime); // the stick lets go one frame after the touch, then the listener catches up
+		Assert.Equal(Player.thisPosition, Play.Find("Listener").transform.position);
 	}
 
 	[Fact]
