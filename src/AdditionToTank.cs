@@ -190,10 +190,14 @@ public class AdditionToTank : MonoBehaviour
         tempGO.transform.position = myTrans.position;
         tempGO.transform.rotation = myTrans.rotation;
 
-        tempGO.GetComponent<ReturnInPullObject>().BackToPull += (GameObject arg1) =>
-        {
-            BattleController.Instance.ExplosionTank.ReturnInPull(arg1);
-        };
+        // Subscribed once per pooled object, however often it is reused.
+        tempGO.GetComponent<ReturnInPullObject>().BackToPull -= ReturnExplosion;
+        tempGO.GetComponent<ReturnInPullObject>().BackToPull += ReturnExplosion;
+    }
+
+    static void ReturnExplosion(GameObject arg1)
+    {
+        BattleController.Instance.ExplosionTank.ReturnInPull(arg1);
     }
 
     #region BulletFunction

@@ -10,7 +10,7 @@ public class FlyDetails : MonoBehaviour
     List<Rigidbody> RigidBodyDetails = new List<Rigidbody>();
     List<Vector3> DetailsPosition = new List<Vector3>();
     List<MeshRenderer> MR = new List<MeshRenderer>();
-    Quaternion defaultRotate = Quaternion.identity;
+    List<Quaternion> DetailsRotation = new List<Quaternion>();
     Vector3 directionRigidBody;
     Transform thisTransform;
     Transform target;
@@ -53,6 +53,7 @@ public class FlyDetails : MonoBehaviour
         {
             RigidBodyDetails.Add(thisTransform.GetChild(i).GetComponent<Rigidbody>());
             DetailsPosition.Add(thisTransform.GetChild(i).localPosition);
+            DetailsRotation.Add(thisTransform.GetChild(i).localRotation);
             MR.Add(thisTransform.GetChild(i).GetComponent<MeshRenderer>());
         }
     }
@@ -92,7 +93,7 @@ public class FlyDetails : MonoBehaviour
         {
            
             thisTransform.GetChild(i).localPosition = DetailsPosition[i];
-            thisTransform.GetChild(i).localRotation = defaultRotate;
+            thisTransform.GetChild(i).localRotation = DetailsRotation[i];
         }
     }
 

@@ -219,7 +219,7 @@ public class PlayerController : MonoBehaviour
         {
             ray = new Ray(
                MyTank.transform.position,
-               MainCam.ScreenToWorldPoint(Input.touches[numTouch].position));
+               MainCam.ScreenToWorldPoint(Input.touches[numTouch].position) - MyTank.transform.position);
         }
         // RaycastAll means objects in front of the ground don't block aiming; only colliders
         // tagged "Plane" give a target.
@@ -246,6 +246,7 @@ public class PlayerController : MonoBehaviour
 
                 // Cleared so the tank doesn't keep aiming at the old point.
                 MyTank.TargetAttack = null;
+                break;
             }
 
         }
