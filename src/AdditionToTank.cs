@@ -29,9 +29,7 @@ public class AdditionToTank : MonoBehaviour
     private int num;
     private int damageBullet;
     private float speedBullet;
-    private Rigidbody rgdb;
     private Material mat;
-    private GameObject tempMyGO;
 
     public int DamageBullet
     {
@@ -104,8 +102,6 @@ public class AdditionToTank : MonoBehaviour
     {   
         myTrans = transform;
         MyTank = GetComponent<Tank>();
-        num = 0;
-
 
         // Renderers are stored in this order: body children, tower, the tower's first child, then
         // body. The tower needs at least one child.

@@ -12,16 +12,12 @@ public class CameraController : MonoBehaviour
 
     Transform target;
     Transform tempTrans;
-    Vector3 direction;
     Vector3 posCam;
     Vector3 dirTemp;
 
     int curMode;
 
     public int CurrentMode { get { return curMode; } }
-
-    Vector3 direction2;
-    Vector3 ttemp;
 
     void Awake()
     {

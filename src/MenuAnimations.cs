@@ -33,8 +33,6 @@ public class MenuAnimations : MonoBehaviour {
 
 	private AsyncOperation asy;
 
-	private Transform tempT;
-
 	void Awake(){
 		// Keeps the screen awake through the intro and the scene load.
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;

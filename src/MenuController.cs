@@ -40,14 +40,9 @@ public class MenuController : MonoBehaviour {
 	public FlashLabel FL;
 	public FlashLabel FL2;
 
-	MeshRenderer[] details;
-
-	Texture tempMaterial;
-
 	int[] OpenModels;
 	int[] costModel;
 
-	int k;
 	int i;
    
     int currentBranchActive;

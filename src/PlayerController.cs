@@ -39,7 +39,6 @@ public class PlayerController : MonoBehaviour
     bool pauseGame;
 
     RaycastHit[] hits;
-    RaycastHit hit;
     Ray ray;
 
 
