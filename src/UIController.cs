@@ -205,21 +205,20 @@ public class UIController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The parameter is a panel index, not a flag. All panels are hidden first, so an out-of-range
-    /// index leaves none visible before it throws.
+    /// All panels are hidden first, so an out-of-range index leaves none visible before it throws.
     /// </summary>
-    void SwitchGamePanels(int isTrue) {
+    void SwitchGamePanels(int numPanel) {
         for (int i = 0; i < GamePanels.Length; i++) {
             GamePanels[i].SetActive(false);
         }
-        GamePanels[isTrue].SetActive(true);
+        GamePanels[numPanel].SetActive(true);
     }
 
-    void SwitchForGamePause(int isTrue) {
+    void SwitchForGamePause(int numPanel) {
         for (int i = 0; i < ForGamePause.Length; i++) {
             ForGamePause[i].SetActive(false);
         }
-        ForGamePause[isTrue].SetActive(true);
+        ForGamePause[numPanel].SetActive(true);
     }
 
     void AddAd() {
