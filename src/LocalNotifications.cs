@@ -40,8 +40,6 @@ public class LocalNotifications : MonoBehaviour {
 
 	public void NewLocalNotifications(){
 		
-		string[] tempTexts = new string[]{""};
-
 		string[] temp;
 
 		// Any system language other than Russian uses the English texts.
@@ -60,17 +58,10 @@ public class LocalNotifications : MonoBehaviour {
 			OutTemp = new string[]{Application.productName,Application.productName,"Go to play!"};
 			break;
 		case 1:
-			tempTexts = new string[1];
-			
-			tempTexts [0] = temp[0];
-			
-			OutTemp = new string[]{tempTexts [0], Application.productName,"Go to play!"};
+			OutTemp = new string[]{temp[0], Application.productName,"Go to play!"};
 			break;
 		case 2:
-			tempTexts = new string[3];
-			tempTexts [0] = temp[0];
-			tempTexts [1] = temp[1];
-			OutTemp = new string[]{tempTexts [0], tempTexts [1],"Go to play!"};
+			OutTemp = new string[]{temp[0], temp[1],"Go to play!"};
 			break;
 		}
 

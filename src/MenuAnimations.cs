@@ -52,13 +52,13 @@ public class MenuAnimations : MonoBehaviour {
 		// state: logo, load slider and last sprite.
 		StopAllCoroutines ();
 		asy = Application.LoadLevelAsync("Game");
-		Bullet.gameObject.SetActive(false);
+		Bullet.SetActive(false);
 		SliderGO [0].SetActive (true);
 		SliderGO [1].SetActive (true);
 		Logo.SetActive (true);
 		TargetImage.gameObject.SetActive (true);
 		// Needs at least one sprite, or the index is -1.
-		TargetImage.sprite = SpritesMenu[(SpritesMenu.Length-1)];
+		TargetImage.sprite = SpritesMenu[SpritesMenu.Length-1];
 	}
 	
 	public void AnimGrass(){

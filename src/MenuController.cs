@@ -87,20 +87,19 @@ public class MenuController : MonoBehaviour {
             }
             AcceptBuyTalent.onClick.AddListener(() => { ClickOnBuyTalent(numTalent, numLevelTalent); });
 
-            Color tempColor2 = AcceptBuyTalent.image.color;
-            tempColor2.a = 0.5f;
+            Color tempColor = AcceptBuyTalent.image.color;
 
             // An unmet prerequisite leaves the button at half alpha with the component disabled,
             // so it takes no clicks.
             if (!SystemTalents.Instance.Talents[StaticData.NameTalents[numTalent]].RequiresLevelWithNewCheck(numLevelTalent))
             {
-                tempColor2.a = 0.5f;
-                AcceptBuyTalent.image.color = tempColor2;
+                tempColor.a = 0.5f;
+                AcceptBuyTalent.image.color = tempColor;
                 AcceptBuyTalent.enabled = false;
             } else
             {
-                tempColor2.a = 1f;
-                AcceptBuyTalent.image.color = tempColor2;
+                tempColor.a = 1f;
+                AcceptBuyTalent.image.color = tempColor;
                 AcceptBuyTalent.enabled = true;
             }
         }
