@@ -340,7 +340,7 @@ public class PlayerController : MonoBehaviour
     {
         if (isInitCotroller && !pauseGame)
         {
-            #region 1
+            #region One touch
             // Only a touch that just began counts. The two-touch case lets one finger hold the
             // stick while the other shoots.
             if ((Input.touchCount == 1) && (Input.touches[0].phase == TouchPhase.Began))
@@ -361,7 +361,7 @@ public class PlayerController : MonoBehaviour
                 }
             }
             #endregion  
-            #region 2
+            #region Second touch
             if ((Input.touchCount == 2) && (Input.touches[1].phase == TouchPhase.Began))
             {
                 if (Input.touches[1].position.x > sizeX || Input.touches[1].position.y > sizeY)
